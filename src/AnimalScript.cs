@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using AssemblyCSharp;
 
@@ -224,7 +225,7 @@ public class AnimalScript : MonoBehaviour
         }
     }
 
-    public void Die(Vector3 source, int grantScore)
+    public void Die(Vector3 source, int grantScore = 0)
     {
         Vector3 direction = (this.transform.position - source).normalized;
         // Adding 1 to y before scaling throws the body upward as well as away from the hit. The

@@ -387,7 +387,7 @@ using AssemblyCSharp;
 		}
 		// Update is called once per frame
 		void Update () {
-			if(gameLogic.currentState == "UpgradeScreen"){
+			if(gameLogic.currentState.ToString() == "UpgradeScreen"){
 				
 			}		
 		}
