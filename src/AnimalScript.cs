@@ -89,7 +89,7 @@ public class AnimalScript : MonoBehaviour
 
             // Pigs and penguins get a 10% chance of clip1. Otherwise a second roll gives a quiet,
             // high-pitched clip2 about 74% of the time, and silence for the rest.
-            if (this.gameObject.name == "Pig" || this.gameObject.name == "WhitePig" || this.gameObject.name == "Penguin")
+            if (this.gameObject.name == "Pig" || this.gameObject.name == "White Pig" || this.gameObject.name == "Penguin")
             {
                 if(Random.Range(0, 100) < 10)
                 {

@@ -1174,7 +1174,7 @@ public class GameLogic : MonoBehaviour {
 			if (levelMaxWave > 100)
 			{
 				levelMaxWave = 100;
-				SaveMaxWave(level + 1, levelMaxWave);
+				PlayerPrefs.SetInt("maxWave" + (level + 1), levelMaxWave);
 			}
 			maxWave[level] = levelMaxWave;
 		}
@@ -1586,11 +1586,11 @@ public class GameLogic : MonoBehaviour {
 					wave1.GetComponent<GUITexture>().color = new Color(1.0f, 1.0f, 1.0f, timer);
 					bonus.GetComponent<GUITexture>().color = new Color(0.92f, 0.5f, 1.0f, timer);
 					// The checkpoint banner shows only on a new multiple of 5 that is past the
-					// start wave and beyond the saved best. maxWave was already raised in
-					// Wind_Down, so this compares against the value just stored.
+					// start wave and is now the level's best. maxWave was already raised in
+					// Wind_Down, so the wave has to reach the value just stored.
 					if (waveNumber%5 == 0 &&
 					    startWaveNumber < waveNumber &&
-					    maxWave[levelNumber-1] < waveNumber)
+					    maxWave[levelNumber-1] <= waveNumber)
 					{
 						GameObject.Find("checkpoint").GetComponent<GUITexture>().color = new Color(0.5f, 0.5f, 0.5f, timer);
 					}
@@ -1678,7 +1678,7 @@ public class GameLogic : MonoBehaviour {
 					bonus.GetComponent<GUITexture>().color = new Color(0.92f, 0.5f, 1.0f, 2 - timer);
 					if (waveNumber%5 == 0 &&
 					    startWaveNumber < waveNumber &&
-					    maxWave[levelNumber-1] < waveNumber)
+					    maxWave[levelNumber-1] <= waveNumber)
 					{
 						GameObject.Find("checkpoint").GetComponent<GUITexture>().color = new Color(0.5f, 0.5f, 0.5f, 2 - timer);
 					}

@@ -158,6 +158,7 @@ public class InputHandlerScript : MonoBehaviour {
 					activeAnchorPoint = closestAnchorPoint;
 				}
 			}
+			skipAnchorPointSearch = false;
 		}
 		if (isDragging) {
             tapTimer += Time.deltaTime;

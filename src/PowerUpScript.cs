@@ -38,7 +38,8 @@ public class PowerUpScript : MonoBehaviour {
 			this.gameLogic.currentScore += 50;
 			break;
 		case 3:
-			GameObject.FindWithTag("Player").GetComponent<PlayerScript>().extraLife = true;
+			// The life bar grants the extra life while it is full, so the halo fills it.
+			GameObject.Find("lifeBarFull").GetComponent<LifeBarScript>().setLife(100);
 			this.gameLogic.currentScore += 100;
 			break;
 			
