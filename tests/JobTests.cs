@@ -96,7 +96,7 @@ public class JobTests
         Play.WaitFor(game, () => logic.currentState == State.Wind_Down, 3);
         Play.WaitFor(game, () => logic.currentState == State.New_Wave, 30);
         Assert.Equal(2, logic.waveNumber);
-        Assert.Equal(0, GameObject.FindGameObjectsWithTag("Animal").Length);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Animal"));
         Assert.Equal(2, PlayerPrefs.GetInt("maxWave1"));
     }
 
@@ -201,19 +201,22 @@ public class JobTests
         Game game = Play.Launch();
         Transform runner = Play.StartRun(game).transform;
         var environment = Play.Script<EnvironmentScript>("Environment Group");
-        var rock = (GameObject)Object.Instantiate(environment.rock, runner.position + new Vector3(0, 0.15f, 2), Quaternion.identity);
+        var rock = (GameObject)Object.Instantiate(environment.rock, runner.position + new Vector3(0, 0.15f, 0.6f), Quaternion.identity);
         rock.name = "Rock";
         float z = runner.position.z;
-        game.Wait(1);
-        Assert.True(runner.position.z < z - 2);
+        game.Wait(0.5f);
+        Assert.True(runner.position.z < z - 1.5f);
         Assert.True(rock.transform.position.z > runner.position.z);
 
+        rock.GetComponent<StaticObstacleScript>().treasureChance = 100;
         rock.GetComponent<StaticObstacleScript>().Break(true);
+        Assert.InRange(GameObject.FindGameObjectsWithTag("Gem").Length, 3, 5);
         Assert.False(rock.transform.Find("Rock").GetComponent<Renderer>().enabled);
         Assert.True(rock.transform.Find("Broken Left").GetComponent<Renderer>().enabled);
         Assert.False(rock.GetComponent<Collider>().enabled);
         game.Wait(3.1f);
         Assert.True(rock == null);
+        Assert.InRange(game.Logic.gemCount, 3, 5);
     }
 
     [Fact]

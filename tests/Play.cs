@@ -44,6 +44,7 @@ public static class Play
         }
         Printed = new StringWriter();
         Engine.output = Printed;
+        GroundScript.currentWindDirection = 0;
         return new Game(Folder, 7);
     }
 
