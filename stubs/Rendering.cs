@@ -36,9 +36,7 @@ namespace UnityEngine
 
         public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : Color.white; }
         public void SetColor(string name, Color value) { colors[name] = value; }
-        public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0; }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : new Vector2(0, 0); }
         public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
 
         internal Material Copy()
@@ -158,7 +156,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         private Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        private string current;
 
         public AnimationState this[string clipName]
         {
@@ -170,8 +167,7 @@ namespace UnityEngine
             }
         }
 
-        public void CrossFade(string clipName, float fadeLength) { current = clipName; }
-        public bool IsPlaying(string clipName) { return enabled && current == clipName; }
+        public void CrossFade(string clipName, float fadeLength) { }
 
         internal override Component Clone()
         {
@@ -189,7 +185,6 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        public void Play() { }
     }
 }

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine.Advertisements
 {
-    public enum BannerPosition { TOP_CENTER, BOTTOM_CENTER }
+    public enum BannerPosition { TOP_CENTER }
 
     public static class Advertisement
     {
