@@ -11,7 +11,7 @@ public static class GameScene
 {
     // Plain numbers the scene holds; the README lists them.
     public const int AnimalSpawnRate = 20, PowerUpSpawnRate = 4, GemSpawnRate = 240;
-    public const float PigSpeed = 2f, WarthogSpeed = 3f, WhitePigSpeed = 1.5f, PenguinSpeed = 2f, SealSpeed = 0f;
+    public const float PigSpeed = 4f, WarthogSpeed = 3f, WhitePigSpeed = 1.5f, PenguinSpeed = 2f, SealSpeed = 0f;
     public static readonly int[] GemValues = { 1, 2, 5, 10, 25 };
 
     /// <summary>Where the view rests for each AnchorPoint, in screen units.</summary>

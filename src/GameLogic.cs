@@ -831,6 +831,9 @@ public class GameLogic : MonoBehaviour {
 			GameObject.Find("selectLevel1").GetComponent<ScoreScript>().forceNumber = startLevelNumber; // This is hacky.
 			GameObject.Find("selectLevel1").GetComponent<ScoreScript>().SetTexture();
 			clearPlayField();
+			// The start wave is recomputed for the new level, defaulting to that level's highest
+			// checkpoint.
+			setStartWaveNumber();
 			GroundScript.ResetGround(startLevelNumber, startWaveNumber);
 			// Base ground speed for the wave: 4 + 2·(wave-1)/100. Wave 1 gives 4.0 and wave 100
 			// gives 5.98.
@@ -852,9 +855,6 @@ public class GameLogic : MonoBehaviour {
 			gameObject.GetComponent<AudioSource>().volume = Random.Range(0.9f, 1.0f);
 			gameObject.GetComponent<AudioSource>().pitch = Random.Range(0.975f, 1.025f);
 			gameObject.GetComponent<AudioSource>().Play();
-			// The start wave is recomputed for the new level, defaulting to that level's highest
-			// checkpoint.
-			setStartWaveNumber();
 			return;
 		}
 		//user pressed selectLevelRight
@@ -874,6 +874,7 @@ public class GameLogic : MonoBehaviour {
 			GameObject.Find("selectLevel1").GetComponent<ScoreScript>().forceNumber = startLevelNumber; // This is hacky.
 			GameObject.Find("selectLevel1").GetComponent<ScoreScript>().SetTexture();
 			clearPlayField();
+			setStartWaveNumber();
 			GroundScript.ResetGround(startLevelNumber, startWaveNumber);
 			groundSpeed = 4.0f + 2.0f * (startWaveNumber-1) / 100.0f;
 			switch (startLevelNumber)
@@ -893,7 +894,6 @@ public class GameLogic : MonoBehaviour {
 			gameObject.GetComponent<AudioSource>().volume = Random.Range(0.9f, 1.0f);
 			gameObject.GetComponent<AudioSource>().pitch = Random.Range(0.975f, 1.025f);
 			gameObject.GetComponent<AudioSource>().Play();
-			setStartWaveNumber();
 			return;
 		}
 		//user pressed selectWaveLeft

@@ -127,13 +127,14 @@ public class InputHandlerScript : MonoBehaviour {
 		if (Input.GetMouseButtonUp (0)){					// touch end
             // Counts as a tap only if the finger moved under a tenth of the screen and was held
             // under half a second.
-            if ((dragStart - getScreenRelativeMousePosition()).magnitude < 0.1f && tapTimer<0.5f)
+            bool isTap = (dragStart - getScreenRelativeMousePosition()).magnitude < 0.1f && tapTimer<0.5f;
+            if (isTap)
             {
                 gameLogic.tapUI(Input.mousePosition);
             }
 			isDragging = false;
 
-			if(!skipAnchorPointSearch){
+			if(!skipAnchorPointSearch && !isTap){
 				
 				if(oldMousePositions.Count > 1)
 				{

@@ -19,7 +19,7 @@ public class SocialShareScript : MonoBehaviour {
 			+ "name=" + UnityEngine.Networking.UnityWebRequest.EscapeURL(name) + "&"
 			+ "caption=" +  UnityEngine.Networking.UnityWebRequest.EscapeURL(caption) + "&"
 			+ "description=" + UnityEngine.Networking.UnityWebRequest.EscapeURL(description) + "&"
-			+ "redirect_uri=" + redirectUri);
+			+ "redirect_uri=" + UnityEngine.Networking.UnityWebRequest.EscapeURL(redirectUri));
 	}
 	
 	/// <summary>

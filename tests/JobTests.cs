@@ -388,6 +388,7 @@ public class JobTests
         game.Wait(2);
         game.Run("tap selectLevelRight");
         Assert.Equal("2", Play.Gui("selectLevel1").texture.name);
+        Assert.Equal(4f, logic.groundSpeed, 3);
         Assert.Equal("IceGroundPrefab", GameObject.FindGameObjectsWithTag("Ground").OrderBy(g => g.transform.position.z).First().transform.GetChild(0).name);
         Assert.False(Play.Gui("selectWaveLeft").enabled);
         game.Run("tap selectLevelLeft");
@@ -426,12 +427,18 @@ public class JobTests
         game.Wait(1);
         Assert.Equal(0.35f, credits.position.x, 3);
 
-        game.Run("drag 72 64 300 64");
-        Assert.Contains("screen HELP", game.Run("wait 1"));
         game.Run("tap helpback");
-        game.Run("tap 240 200");
+        Input.Touch(new Vector3(72, 64, 0), true);
+        game.Wait(Game.FrameTime);
+        Input.Touch(new Vector3(300, 64, 0), false);
         Assert.Contains("screen HELP", game.Run("wait 1"));
         Assert.Equal(0.35f, credits.position.x, 3);
+
+        game.Run("tap helpback");
+        game.Wait(1);
+        game.Run("tap start");
+        Assert.Contains("paused", game.Run("tap start"));
+        Assert.Contains("screen START", game.Run("wait 1"));
     }
 
     [Fact]
@@ -465,6 +472,6 @@ public class JobTests
     {
         Play.Launch();
         SocialShareScript.ShareOnFacebook("https://example.org/a b", "pic&1", "My name", "cap", "Score: 100%", "https://example.org/done");
-        Assert.Contains("OpenURL http://www.facebook.com/dialog/feed?app_id=YOUR_FACEBOOK_APP_ID&link=https%3A%2F%2Fexample.org%2Fa%20b&picture=pic%261&name=My%20name&caption=cap&description=Score%3A%20100%25&redirect_uri=https://example.org/done", Play.Printed.ToString());
+        Assert.Contains("OpenURL http://www.facebook.com/dialog/feed?app_id=YOUR_FACEBOOK_APP_ID&link=https%3A%2F%2Fexample.org%2Fa%20b&picture=pic%261&name=My%20name&caption=cap&description=Score%3A%20100%25&redirect_uri=https%3A%2F%2Fexample.org%2Fdone", Play.Printed.ToString());
     }
 }
