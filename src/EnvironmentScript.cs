@@ -215,21 +215,22 @@ public class EnvironmentScript : MonoBehaviour {
 		}
 		else if((queuedPresets.Count == 0 && currentPreset != whichPreset) ||
 		(queuedPresets.Count > 0 && queuedPresets[queuedPresets.Count - 1].preset != whichPreset)) {
-			// The first four presets form a day cycle. Stepping forward modulo 4 queues each one
-			// in between, so Sunny_Day to Night_Time goes through Sunset, and going backwards
-			// wraps the long way round.
-			if((int)whichPreset <= (int)EnvironmentPreset.Sunrise && (int)currentPreset <= (int)EnvironmentPreset.Sunrise) {
+			// The first four presets form a day cycle. Stepping forward modulo 4 from the last
+			// preset queued, or the current one when the queue is empty, queues each one in
+			// between, so Sunny_Day to Night_Time goes through Sunset, and going backwards wraps
+			// the long way round.
+			EnvironmentPreset fromPreset = queuedPresets.Count > 0 ? queuedPresets[queuedPresets.Count - 1].preset : currentPreset;
+			if((int)whichPreset <= (int)EnvironmentPreset.Sunrise && (int)fromPreset <= (int)EnvironmentPreset.Sunrise) {
 				for(int i = 1; i < 4; ++i) {
 					TransitionData newTransition = new TransitionData {
-						preset = (EnvironmentPreset)(((int)currentPreset + i) % 4),
+						preset = (EnvironmentPreset)(((int)fromPreset + i) % 4),
 						transitionTime = duration 
 					};
 					queuedPresets.Add(newTransition);
 					
 					// The loop stops once it reaches the target, so at most three steps are
-					// queued. When the queue is not empty these steps still count from
-					// currentPreset, not from the last preset queued.
-					if(((int)currentPreset + i) % 4 == (int)whichPreset) {
+					// queued.
+					if(((int)fromPreset + i) % 4 == (int)whichPreset) {
 						break;
 					}
 				}
@@ -421,8 +422,8 @@ public class EnvironmentScript : MonoBehaviour {
 			skyAddColor = thisColor;
 			return;
 		}
-		// interval eases the blend, and only RGB is blended. Alpha comes out as 1, so the cloud
-		// color alpha of 180/255 in the presets is never applied.
+		// interval eases the blend, and only RGB is blended, so alpha comes out as 1. The cloud
+		// color also blends its alpha, for the 180/255 in the presets.
 		Color temp = new Color(Mathf.Lerp(skyAddColorStart.r, skyAddColor.r, interval),
 					   Mathf.Lerp(skyAddColorStart.g, skyAddColor.g, interval),
 					   Mathf.Lerp(skyAddColorStart.b, skyAddColor.b, interval));
@@ -486,7 +487,8 @@ public class EnvironmentScript : MonoBehaviour {
 		}
 		Color temp = new Color(Mathf.Lerp(cloudColorStart.r, cloudColor.r, interval),
 					   Mathf.Lerp(cloudColorStart.g, cloudColor.g, interval),
-					   Mathf.Lerp(cloudColorStart.b, cloudColor.b, interval));
+					   Mathf.Lerp(cloudColorStart.b, cloudColor.b, interval),
+					   Mathf.Lerp(cloudColorStart.a, cloudColor.a, interval));
 		clouds.GetComponent<Renderer>().material.color = temp;
 	}
 	private void setCloudFogColor(Color thisColor) {

@@ -62,8 +62,8 @@ public class GUIElementScript : MonoBehaviour
                 // from pixels above are replaced.
                 if (script.relativeToScreen)
                 {
-                    destWidth = transform.localScale.x + script.displacement.width;
-                    destHeight = transform.localScale.y + script.displacement.height;
+                    destWidth = width + script.displacement.width;
+                    destHeight = height + script.displacement.height;
 
                     destinationScale = new Vector3(destWidth, destHeight, 1);
                     destinationPosition = new Vector3(transform.localPosition.x + script.displacement.x, transform.localPosition.y + script.displacement.y, transform.localPosition.z);
@@ -115,8 +115,8 @@ public class GUIElementScript : MonoBehaviour
 
                 if (script.relativeToScreen)
                 {
-                    destWidth = transform.localScale.x + script.displacement.width;
-                    destHeight = transform.localScale.y + script.displacement.height;
+                    destWidth = width + script.displacement.width;
+                    destHeight = height + script.displacement.height;
 
                     destinationScale = new Vector3(destWidth, destHeight, 1);
                     destinationPosition = new Vector3(transform.localPosition.x + script.displacement.x, transform.localPosition.y + script.displacement.y, transform.localPosition.z);

@@ -53,14 +53,13 @@ public class GemScript :MonoBehaviour
 		spawnGems = GameObject.Find("Gem Group").GetComponent<SpawnGems>();
 		
 		lifeBar = GameObject.Find("lifeBarFull").GetComponent<LifeBarScript>();
-		collected = false;
 
         mainCamera = GameObject.Find("Main Camera").GetComponent<Camera>();
         // Normal gems start floating. Bonus gems start as physics bodies so the force and spin
-        // below can throw them.
-        floating = !bonusGem;
+        // below can throw them, unless Collect() has already sent them to the counter.
+        floating = !bonusGem || collected;
 
-        if( bonusGem)
+        if( bonusGem && !collected)
         {
             GetComponent<Rigidbody>().AddForce(Random.Range(-70f, 70f), Random.Range(200f, 300f), Random.Range(-70f, 70f));
             GetComponent<Rigidbody>().AddTorque(Random.Range(-100f, 100f), Random.Range(-100f, 100f), Random.Range(-100f, 100f));

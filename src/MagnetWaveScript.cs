@@ -22,7 +22,7 @@ public class MagnetWaveScript : MonoBehaviour {
 		}
 		else if(timer < 2)
 		{
-			transform.localScale = new Vector3((3-timer) * 0.2f, (3-timer) * 0.2f, (3-timer) * 0.2f);
+			transform.localScale = new Vector3((timer-1) * 0.2f, (timer-1) * 0.2f, (timer-1) * 0.2f);
 			GetComponent<Renderer>().material.color = new Color(1,1,1,timer-1);
 		}
 		else

@@ -195,7 +195,7 @@ public class PlayerScript : MonoBehaviour {
 		{
 			onHole = false;
 			foreach (GameObject hole in GameObject.FindGameObjectsWithTag("Hole")) {
-				onHole |= new Rect(hole.transform.position.x - transform.localScale.x * 0.5f,hole.transform.position.z - transform.localScale.z * 0.5f,transform.localScale.x,transform.localScale.z).Overlaps(
+				onHole |= new Rect(hole.transform.position.x - hole.transform.localScale.x * 0.5f,hole.transform.position.z - hole.transform.localScale.z * 0.5f,hole.transform.localScale.x,hole.transform.localScale.z).Overlaps(
 				new Rect(transform.position.x - 0.5f, transform.position.z-0.5f,1, 1));
 			}
 						

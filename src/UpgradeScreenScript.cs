@@ -117,6 +117,9 @@ using AssemblyCSharp;
 				// persist even if a later lookup fails.
 				gameLogic.SavePlayerPrefs();
 				updateUpgradeScreen();
+				// The info screen is refreshed too, so a second tap on buy pays the next level's
+				// price, or nothing once it can't be afforded.
+				updateInfoScreen();
 				Analytics.CustomEvent("purchaseUpgrade", new Dictionary<string, object>{
 					{"type", selectedUpgrade},
 					{"level", upgradeLevel[selectedUpgrade]},
@@ -270,10 +273,9 @@ using AssemblyCSharp;
 							}
 						}
 					}
-					// At level 4 this compares against the 0 cost entry, so the button turns
-					// orange and canAfford becomes true; makePurchase then reads upgradeCosts at
-					// index 4 and adds a fifth level.
-					if(gameLogic.gemCount < upgradeCosts[UpgradeType.AirStrike][upgradeLevel[UpgradeType.AirStrike]]){
+					// At level 4 canAffordUpgrade is false, so the 0 cost entry is never offered
+					// and the button stays grey.
+					if(!canAffordUpgrade(UpgradeType.AirStrike)){
 						// Dark grey marks the button as unaffordable; the orange in the other
 						// branch marks it as available.
 						buy.color = new Color(0.25f,0.25f,0.25f,1);
@@ -300,7 +302,7 @@ using AssemblyCSharp;
 							}
 						}
 					}
-					if(gameLogic.gemCount < upgradeCosts[UpgradeType.Rampage][upgradeLevel[UpgradeType.Rampage]]){
+					if(!canAffordUpgrade(UpgradeType.Rampage)){
 						buy.color = new Color(0.25f,0.25f,0.25f,1);
 						canAfford = false;
 					}else{
@@ -325,7 +327,7 @@ using AssemblyCSharp;
 							}
 						}
 					}
-					if(gameLogic.gemCount < upgradeCosts[UpgradeType.GemMagnet][upgradeLevel[UpgradeType.GemMagnet]]){
+					if(!canAffordUpgrade(UpgradeType.GemMagnet)){
 						buy.color = new Color(0.25f,0.25f,0.25f,1);
 						canAfford = false;
 					}else{
@@ -350,7 +352,7 @@ using AssemblyCSharp;
 							}
 						}
 					}
-					if(gameLogic.gemCount < upgradeCosts[UpgradeType.GemMultiplier][upgradeLevel[UpgradeType.GemMultiplier]]){
+					if(!canAffordUpgrade(UpgradeType.GemMultiplier)){
 						buy.color = new Color(0.25f,0.25f,0.25f,1);
 						canAfford = false;
 					}else{
@@ -375,7 +377,7 @@ using AssemblyCSharp;
 							}
 						}
 					}
-					if(gameLogic.gemCount < upgradeCosts[UpgradeType.Wayfarer][upgradeLevel[UpgradeType.Wayfarer]]){
+					if(!canAffordUpgrade(UpgradeType.Wayfarer)){
 						buy.color = new Color(0.25f,0.25f,0.25f,1);
 						canAfford = false;
 					}else{

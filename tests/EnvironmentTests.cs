@@ -29,6 +29,8 @@ public class EnvironmentTests
 
         environment.queuePreset(Preset.Sunset, 1);
         Assert.Equal(new[] { Preset.Sunrise, Preset.Sunny_Day, Preset.Sunset }, Queued(environment));
+        environment.queuePreset(Preset.Night_Time, 1);
+        Assert.Equal(new[] { Preset.Sunrise, Preset.Sunny_Day, Preset.Sunset, Preset.Night_Time }, Queued(environment));
     }
 
     [Fact]

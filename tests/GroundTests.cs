@@ -103,11 +103,27 @@ public class GroundTests
     {
         Game game = Play.Launch();
         Transform runner = Play.StartRun(game).transform;
-        GroundScript tile = GameObject.FindGameObjectsWithTag("Ground").Select(g => g.GetComponent<GroundScript>())
-            .First(t => t.transform.position.z > runner.position.z && t.transform.position.z < runner.position.z + 5);
-        tile.changeGround(tile.iceCPrefab, 1);
+        // A runner grown as by a rampage passes beside the hole, which keeps its own size.
+        runner.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+        HoleAhead(runner);
+        for (int frame = 0; frame < 120; frame++)
+        {
+            runner.position = new Vector3(1.1f, runner.position.y, runner.position.z);
+            game.Wait(Game.FrameTime);
+        }
+        Assert.Equal(GameLogic.GameState.Playing, game.Logic.currentState);
+        runner.localScale = Vector3.one;
+        runner.position = new Vector3(0, runner.position.y, runner.position.z);
+        HoleAhead(runner);
         game.Wait(2);
         Assert.True(runner == null || runner.position.y < -2);
         Assert.NotEqual(GameLogic.GameState.Playing, game.Logic.currentState);
+    }
+
+    private static void HoleAhead(Transform runner)
+    {
+        GroundScript tile = GameObject.FindGameObjectsWithTag("Ground").Select(g => g.GetComponent<GroundScript>())
+            .First(t => t.transform.position.z > runner.position.z && t.transform.position.z < runner.position.z + 5);
+        tile.changeGround(tile.iceCPrefab, 1);
     }
 }

@@ -162,6 +162,10 @@ public class JobTests
         Assert.True(logic.superSpeed);
         Assert.True(Play.Get<bool>(player, "magnetOn"));
         Assert.Equal(18, Play.Get<float>(player, "magnetTimer"), 0);
+        var ring = runner.transform.Find("MagnetWave").GetComponent<MagnetWaveScript>();
+        ring.timer = 0.99f;
+        game.Wait(Game.FrameTime);
+        Assert.InRange(ring.transform.localScale.x, 0, 0.01f);
         game.Wait(2);
         Assert.Equal(3 * logic.groundSpeed, logic.currentGroundSpeed, 3);
         Assert.Equal(Color.red, runner.transform.Find("Mesh").GetComponent<Renderer>().material.color);
@@ -359,6 +363,7 @@ public class JobTests
         Assert.Equal(new Color(1f, 0.455f, 0.015f, 1), Play.Gui("buy").color);
 
         game.Run("tap buy");
+        game.Run("tap 450 200");
         Assert.Equal(50, logic.gemCount);
         Assert.Equal(1, upgrades.upgradeLevel[Upgrade.GemMagnet]);
         Assert.Equal(1, PlayerPrefs.GetInt("gemMagnetUpgrade"));

@@ -87,6 +87,8 @@ public class PlayerTests
         Game game = Play.Launch(("gemMultiplierUpgrade", 2));
         Transform runner = Play.StartRun(game).transform;
         Play.Script<SpawnGems>("Gem Group").spawnGem(runner.position + new Vector3(0, 0, 1), 0);
+        Play.WaitFor(game, () => Object.FindObjectsOfType(typeof(GemScript)).Cast<GemScript>().Any(gem => gem.bonusGem), 3);
+        Assert.True(Object.FindObjectsOfType(typeof(GemScript)).Cast<GemScript>().Single(gem => gem.bonusGem).GetComponent<Rigidbody>().isKinematic);
         game.Wait(3);
         Assert.Equal(1 + 2, game.Logic.gemCount);
     }

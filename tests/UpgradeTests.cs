@@ -42,5 +42,15 @@ public class UpgradeTests
         game.Run("wait 1");
         game.Run("tap airstrikearea");
         Assert.Contains("screen UPGRADE ", game.Run("wait 1"));
+
+        game = Play.Launch(("gemCount", 99999), ("airStrikeUpgrade", 3));
+        game.Run("tap spendgems");
+        game.Run("wait 1");
+        game.Run("tap airstrikearea");
+        game.Run("wait 1");
+        game.Run("tap buy");
+        game.Run("tap 450 200");
+        Assert.Equal(4, game.Logic.GetComponent<UpgradeScreenScript>().upgradeLevel[Upgrade.AirStrike]);
+        Assert.Equal(99999 - 7500, game.Logic.gemCount);
     }
 }
