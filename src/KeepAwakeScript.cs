@@ -23,9 +23,11 @@ public static class KeepAwakeScript
          * run to do the window manipulation seen in the code below under the 
          * private runOnUiThread() function.
          */
-        AndroidJavaObject activity = new AndroidJavaClass
-            ("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>
-            ("currentActivity");
+        using (AndroidJavaClass unity = new AndroidJavaClass
+            ("com.unity3d.player.UnityPlayer"))
+
+        using (AndroidJavaObject activity = unity.GetStatic<AndroidJavaObject>
+            ("currentActivity"))
 
         // Window flags may only be changed on the Android UI thread, so the work is posted there.
         activity.Call("runOnUiThread", new AndroidJavaRunnable
