@@ -261,7 +261,7 @@ public class PlayerScript : MonoBehaviour {
 					break;
 				}
 			}
-			int wayfarerO = gameLogic.GetComponent<UpgradeScreenScript>().upgradeLevel[UpgradeScreenScript.UpgradeType.Wayfarer];
+			int wayfarerLevel = gameLogic.GetComponent<UpgradeScreenScript>().upgradeLevel[UpgradeScreenScript.UpgradeType.Wayfarer];
 			//MOVEMENT
 			Vector3 accel = gameLogic.CalibratedAcceleration;
             // Tilt is scaled, then clamped so backward tilt outweighs forward tilt. Below 0.1 it
@@ -317,7 +317,7 @@ public class PlayerScript : MonoBehaviour {
 			float iceSlipper = 0;
 
 
-			switch(wayfarerO)
+			switch(wayfarerLevel)
 			{
 			case 0:
 				windForce = wind * 1.25f;
@@ -337,14 +337,14 @@ public class PlayerScript : MonoBehaviour {
 
 			if(inBush)
 			{
-				if(wayfarerO < 3)
+				if(wayfarerLevel < 3)
 					friction = 0.6f;
 				else
 					friction = 0.4f;
 			}
 			else if(onMud)
 			{
-				switch(wayfarerO)
+				switch(wayfarerLevel)
 				{
 				case 0:
 					friction = 0.55f;
@@ -363,7 +363,7 @@ public class PlayerScript : MonoBehaviour {
 			}
 			if(onIce)
 			{
-				switch(wayfarerO)
+				switch(wayfarerLevel)
 				{
 				case 0:
 					iceSlipper = 0.85f;

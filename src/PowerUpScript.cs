@@ -98,9 +98,9 @@ public class PowerUpScript : MonoBehaviour {
 				transform.Find("Glow").transform.localScale.y+transform.Find("Glow").transform.localScale.y*0.025f*Time.deltaTime*60,
 				transform.Find("Glow").transform.localScale.z+transform.Find("Glow").transform.localScale.z*0.025f*Time.deltaTime*60);
 			
-			Color cla = transform.Find("Glow").GetComponent<Renderer>().material.GetColor("_TintColor");
+			Color glowColor = transform.Find("Glow").GetComponent<Renderer>().material.GetColor("_TintColor");
 			// The glow fades out over the first second; the text fades over two seconds.
-			transform.Find("Glow").GetComponent<Renderer>().material.SetColor("_TintColor", new Color(cla.r, cla.g, cla.b, Mathf.Max(0, (1-this.collectedTimer))));
+			transform.Find("Glow").GetComponent<Renderer>().material.SetColor("_TintColor", new Color(glowColor.r, glowColor.g, glowColor.b, Mathf.Max(0, (1-this.collectedTimer))));
 			
 			transform.Find("Text").GetComponent<Renderer>().enabled = true;
 			transform.Find("Text").transform.Translate(new Vector3(0f, 1f*Time.deltaTime, -1f*Time.deltaTime));
