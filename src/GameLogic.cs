@@ -1411,11 +1411,11 @@ public class GameLogic : MonoBehaviour {
 			distanceTimer += Time.deltaTime * (currentGroundSpeed/groundSpeed);
 			//calculate score accrual per second.
 			//the rate grows with the wave and tops out at one point per second after 10 waves
-			float logNum = (float)(Mathf.Min(waveNumber/10.0f, 1.0f));
+			float scoreRate = Mathf.Min(waveNumber/10.0f, 1.0f);
 			//add score appropriately for rate
-			if (scoreTimer > (1/logNum))
+			if (scoreTimer > (1/scoreRate))
 			{
-				scoreTimer-=(float)(1/logNum);
+				scoreTimer-=1/scoreRate;
 				currentScore++;
 			}
 			//add distance appropriately for distance calculation
