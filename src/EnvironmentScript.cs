@@ -220,7 +220,7 @@ public class EnvironmentScript : MonoBehaviour {
 			// between, so Sunny_Day to Night_Time goes through Sunset, and going backwards wraps
 			// the long way round.
 			EnvironmentPreset fromPreset = queuedPresets.Count > 0 ? queuedPresets[queuedPresets.Count - 1].preset : currentPreset;
-			if((int)whichPreset <= (int)EnvironmentPreset.Sunrise && (int)fromPreset <= (int)EnvironmentPreset.Sunrise) {
+			if(whichPreset <= EnvironmentPreset.Sunrise && fromPreset <= EnvironmentPreset.Sunrise) {
 				for(int i = 1; i < 4; ++i) {
 					TransitionData newTransition = new TransitionData {
 						preset = (EnvironmentPreset)(((int)fromPreset + i) % 4),
@@ -262,7 +262,7 @@ public class EnvironmentScript : MonoBehaviour {
 			// preset change in the meantime alters the fade-in length.
 			GetComponent<AudioSource>().FadeOut(noSound ? transitionDuration * 0.5f : 0.25f, delegate() {
 				if(presetSounds[(int)whichPreset] != null) {
-					GetComponent<AudioSource>().clip = (AudioClip)presetSounds[(int)whichPreset];
+					GetComponent<AudioSource>().clip = presetSounds[(int)whichPreset];
 					GetComponent<AudioSource>().FadeIn(transitionDuration * 0.8f, null);
 				}
 			});

@@ -47,7 +47,7 @@ public class GUIElementScript : MonoBehaviour
             {
                 GUITextureScript script = gameObject.GetComponent<GUITextureScript>();
 
-                float destWidth = ((float)(GetComponent<GUITexture>().pixelInset.width + script.displacement.width)) / 460f;
+                float destWidth = (GetComponent<GUITexture>().pixelInset.width + script.displacement.width) / 460f;
                 float destHeight;
                 if (maintainRatio)
                 {
@@ -55,7 +55,7 @@ public class GUIElementScript : MonoBehaviour
                 }
                 else
                 {
-                    destHeight = ((float)(GetComponent<GUITexture>().pixelInset.height + script.displacement.height)) / 800f;
+                    destHeight = (GetComponent<GUITexture>().pixelInset.height + script.displacement.height) / 800f;
                 }
 
                 // With relativeToScreen, displacement is already in viewport units, so the sizes
@@ -83,14 +83,14 @@ public class GUIElementScript : MonoBehaviour
         else
         {
 
-            width = ((float)GetComponent<GUITexture>().pixelInset.width) / 460f;
+            width = GetComponent<GUITexture>().pixelInset.width / 460f;
             if (maintainRatio)
             {
                 height = width * textureRatio * screenRatio;
             }
             else
             {
-                height = transform.localScale.y + ((float)GetComponent<GUITexture>().pixelInset.height) / 800f;
+                height = transform.localScale.y + GetComponent<GUITexture>().pixelInset.height / 800f;
             }
 
             // This moves the position from the inset's bottom-left corner to the centre, because
@@ -101,7 +101,7 @@ public class GUIElementScript : MonoBehaviour
             {
                 GUITextureScript script = gameObject.GetComponent<GUITextureScript>();
 
-                float destWidth = ((float)(GetComponent<GUITexture>().pixelInset.width + script.displacement.width)) / 460f;
+                float destWidth = (GetComponent<GUITexture>().pixelInset.width + script.displacement.width) / 460f;
                 float destHeight;
                 if( maintainRatio)
                 {
@@ -109,7 +109,7 @@ public class GUIElementScript : MonoBehaviour
                 }
                 else
                 {
-                    destHeight = ((float)(GetComponent<GUITexture>().pixelInset.height + script.displacement.height)) / 800f;
+                    destHeight = (GetComponent<GUITexture>().pixelInset.height + script.displacement.height) / 800f;
                 }
                 
 

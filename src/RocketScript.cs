@@ -18,7 +18,7 @@ public class RocketScript : MonoBehaviour {
 			this.GetComponent<AudioSource>().Play ();
 			this.exploded = true;
 			// Clones the child explosion so the effect can outlive this rocket.
-			GameObject explosion = (GameObject) (GameObject) Instantiate(this.GetComponentInChildren<ExplosionScript>().gameObject, this.transform.position, Quaternion.Euler(0, 0, 0));
+			GameObject explosion = (GameObject) Instantiate(this.GetComponentInChildren<ExplosionScript>().gameObject, this.transform.position, Quaternion.Euler(0, 0, 0));
 			explosion.GetComponent<Renderer>().enabled = true;
 			explosion.GetComponent<Light>().enabled = true;
 			explosion.GetComponent<ExplosionScript>().Explode(this.transform.position);

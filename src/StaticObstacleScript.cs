@@ -131,7 +131,7 @@ public class StaticObstacleScript : MonoBehaviour {
 				if (immediatePickup) {
 					// Staggered by 0.05 s per gem so collected gems arrive one after another, e.g.
 					// the third at 0.65 s.
-					gem.GetComponent<GemScript>().DelayedCollect(0.55f + (float)i * 0.05f);
+					gem.GetComponent<GemScript>().DelayedCollect(0.55f + i * 0.05f);
 				}
 			}
 		}
